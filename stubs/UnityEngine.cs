@@ -233,6 +233,7 @@ public static class Engine
     public static void NewScene()
     {
         scene.Clear();
+        started.Clear();
         coroutines.Clear();
         time = 0;
     }
