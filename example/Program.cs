@@ -36,7 +36,7 @@ public static class Program
         sensibility = settings.AddComponent<InputField>();
         speed.text = sensibility.text = "1";
         camera = new GameObject("Main Camera").AddComponent<CameraMovement>();
-        // Private serialized fields, set as Unity's serializer does.
+        // Private serialized fields.
         foreach (var (field, value) in new (string, object)[] { ("movementSpeed", speed), ("mouseSensibilityInput", sensibility), ("settingsPanel", settings) })
         {
             typeof(CameraMovement).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(camera, value);

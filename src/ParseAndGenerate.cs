@@ -35,6 +35,8 @@ public class ParseAndGenerate : MonoBehaviour
 
     public void build()
     {
+        StopAllCoroutines();
+        reader?.Close();
         clearScene();
         StartCoroutine(StartGenerator());
     }

@@ -50,7 +50,6 @@ public static class ColorUtility
     public static bool TryParseHtmlString(string htmlString, out Color color)
     {
         color = default;
-        // #RRGGBB or #RRGGBBAA
         if (htmlString.Length is not (7 or 9) || htmlString[0] != '#'
             || !uint.TryParse(htmlString[1..].PadRight(8, 'F'), NumberStyles.AllowHexSpecifier, null, out uint value))
         {
@@ -157,7 +156,6 @@ public class Transform : Component
         parent.children.Add(this);
     }
 
-    // In its own space: turned by the pitch, then the yaw.
     public void Translate(Vector3 translation)
     {
         var turned = System.Numerics.Vector3.Transform(new(translation.x, translation.y, translation.z),
@@ -192,7 +190,9 @@ public class TextMesh : Component
 
 public class MonoBehaviour : Component
 {
-    public void StartCoroutine(IEnumerator routine) => Engine.Resume(routine);
+    public void StartCoroutine(IEnumerator routine) => Engine.Resume(routine, this);
+
+    public void StopAllCoroutines() => Engine.coroutines.RemoveAll(coroutine => coroutine.owner == this);
 
     public static void print(object message) => Console.WriteLine(message);
 }
@@ -209,7 +209,6 @@ public enum KeyCode
     W, A, S, D, Q, E, Space, LeftControl
 }
 
-// What the example feeds in for a frame.
 public static class Input
 {
     public static HashSet<KeyCode> held = new(), released = new();
@@ -228,7 +227,7 @@ public static class Engine
     public static List<GameObject> scene = new();
     static float time;
     static HashSet<MonoBehaviour> started = new();
-    static List<(IEnumerator routine, float wake)> coroutines = new();
+    internal static List<(IEnumerator routine, float wake, MonoBehaviour owner)> coroutines = new();
 
     public static void NewScene()
     {
@@ -248,18 +247,18 @@ public static class Engine
         behaviours.ForEach(behaviour => Call(behaviour, "Update"));
         var due = coroutines.FindAll(coroutine => time >= coroutine.wake);
         coroutines.RemoveAll(due.Contains);
-        due.ForEach(coroutine => Resume(coroutine.routine));
+        due.ForEach(coroutine => Resume(coroutine.routine, coroutine.owner));
         time += seconds;
         Input.held.Clear();
         Input.released.Clear();
         Input.axes.Clear();
     }
 
-    internal static void Resume(IEnumerator routine)
+    internal static void Resume(IEnumerator routine, MonoBehaviour owner)
     {
         if (routine.MoveNext())
         {
-            coroutines.Add((routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
+            coroutines.Add((routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0), owner));
         }
     }
 

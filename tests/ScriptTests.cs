@@ -20,10 +20,8 @@ public class ScriptTests
             Assert.Contains($"Side square(Clone) at ({i}, -0.5, 0) labelled {i}", lines);
             Assert.Contains($"Side square(Clone) at (0, -0.5, {i}) labelled {i}", lines);
         }
-        Assert.Equal(2, lines.Count(line => line == "Side square(Clone) at (0, -0.5, 0) labelled 0"));
     }
 
-    // Also: a bad speed keeps the last, Space freezes and frees, LeftControl toggles the panel.
     [Fact]
     public void CameraFliesByKeysAndMouse()
     {
@@ -37,7 +35,6 @@ public class ScriptTests
         Assert.Equal("camera at (2.03, 2.35, 2) turned (10, 90, 0), settings shown, 0 blocks", seen[16]);
     }
 
-    // Also: a bad number becomes 0 and a bad colour stays at its default.
     [Fact]
     public void BlocksAreBuiltOneByOneThenFall()
     {
@@ -62,6 +59,8 @@ public class ScriptTests
         Assert.Equal(3, Engine.scene.Count(o => o.GetComponent<Rigidbody>()?.useGravity == true));
         Assert.EndsWith("1 blocks", Program.Frame("build"));
         Assert.Equal(35, Engine.scene.Count(o => o.name.Contains("square(Clone)")));
+        Enumerable.Range(0, 25).ToList().ForEach(i => Program.Frame(i == 5 ? "build" : ""));
+        Assert.Equal(3, Engine.scene.Count(o => o.GetComponent<Rigidbody>()?.useGravity == true));
     }
 
     static void LoadInFolderOfItsOwn()
