@@ -34,13 +34,13 @@ public class MapGenerator : MonoBehaviour
             // labelled 0.
             var go = Instantiate(sideSquare, new Vector3(i, -0.5f, 0), Quaternion.identity);
             // The label is expected on the first child of sideSquare.
-            go.transform.GetChild(0).GetComponent<TextMesh>().text = i + string.Empty;
+            go.transform.GetChild(0).GetComponent<TextMesh>().text = i.ToString();
         }
 
         for (int j = 0; j < area; j++)
         {         
             var go = Instantiate(sideSquare, new Vector3(0, -0.5f, j), Quaternion.identity);
-            go.transform.GetChild(0).GetComponent<TextMesh>().text = j + string.Empty;
+            go.transform.GetChild(0).GetComponent<TextMesh>().text = j.ToString();
         }
     }    
 }
