@@ -85,8 +85,7 @@ public class CameraMovement : MonoBehaviour
             var y = transform.eulerAngles.y;
             // Combined pitch and yaw rotations build up roll over time; forcing z to zero keeps
             // the horizon level.
-            var z = 0;
-            transform.eulerAngles = new Vector3(x, y, z);
+            transform.eulerAngles = new Vector3(x, y, 0);
         }
 
         // Space toggles a freeze of movement and look, leaving the cursor free for the settings
