@@ -44,23 +44,21 @@ public class ParseAndGenerate : MonoBehaviour
     private void clearScene()
     {
         // Only generated blocks carry the Player tag, so the floor survives a rebuild.
-        GameObject[] array = GameObject.FindGameObjectsWithTag("Player");
-
-        foreach (GameObject gameObject in array)
+        foreach (GameObject block in GameObject.FindGameObjectsWithTag("Player"))
         {
-            Destroy(gameObject);
+            Destroy(block);
         }
 
     }
 
     private void enableGravity()
     {
-        GameObject[] array = GameObject.FindGameObjectsWithTag("Player");
+        GameObject[] blocks = GameObject.FindGameObjectsWithTag("Player");
 
-        print(array.Length);
-        foreach (GameObject gameObject in array)
+        print(blocks.Length);
+        foreach (GameObject block in blocks)
         {
-            gameObject.GetComponent<Rigidbody>().useGravity = true;
+            block.GetComponent<Rigidbody>().useGravity = true;
         }
     }
 
